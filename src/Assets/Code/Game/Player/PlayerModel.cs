@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Game.Player
+{
+    public class PlayerModel
+    {
+
+    }
+}

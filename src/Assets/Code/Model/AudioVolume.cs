@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Model
+{
+    public class AudioVolume
+    {
+        public float Volume { get; set; }
+        public bool IsActive { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.External
+{
+    public class EnumFlagAttribute : PropertyAttribute
+    {
+        public EnumFlagAttribute()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Assets.BrareNia.Storage;
+using Assets.Scripts.Model;
+
+namespace Assets.Scripts.Storage
+{
+	public class GameStoreProductStorage : TextAssetJsonStorage<GameUnlockableItem[]>
+	{
+		private const string FilePath = "Data/Store/";
+
+		public GameStoreProductStorage()
+			: base(FilePath)
+		{
+		}
+	}
+}

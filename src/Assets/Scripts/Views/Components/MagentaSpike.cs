@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Views.Components
+{
+    public class MagentaSpike : SpikeView
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Views.Components
+{
+    public class GreenSpike : SpikeView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Views.Components
+{
+    public class ZapperView : EnemyView
+    {
+        public ZapperView()
+        {
+            EnemyType = EnemyType.Bat;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Views.Reward
+{
+    public class RadioactiveReward : DailyRewardItem
+    {
+
+    }
+}
