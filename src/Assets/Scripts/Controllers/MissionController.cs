@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Assets.BrareNia.Slam.Milestones;
+using Assets.IOToolkit.Slam.Milestones;
 using Assets.Scripts.Model;
 using Assets.Scripts.Slam;
 using Assets.Scripts.Slam.Data;
 using Assets.Scripts.Slam.Missions;
 using Assets.Scripts.Storage;
 using Assets.Scripts.Views.Components;
-using Newtonsoft.Json.Utilities;
+using Assets.IOToolkit.Helpers;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.Scripts.Controllers

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.BrareNia.Helpers;
-using Assets.Scripts.Core;
+using Assets.IOToolkit.Helpers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Storage;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using Assets.BrareNia.Slam.Milestones;
+using Assets.IOToolkit.Slam.Milestones;
 using Assets.Scripts.Model;
 using Assets.Scripts.Views.Components;
 
@@ -13,7 +13,7 @@ namespace Assets.Scripts.Slam.Missions
 
 		private int _progress;
 		private int _globalProgress;
-		public TouchEnemyMissionBase(int goal, GameMilestoneType milestoneType, RewardValue rewardType, EnemyType? enemyType)
+		public TouchEnemyMissionBase(int goal, GameMilestoneType milestoneType, RewardValue rewardType, EnemyType? enemyType = null)
 			: base(milestoneType, rewardType)
 		{
 			_enemyType = enemyType;

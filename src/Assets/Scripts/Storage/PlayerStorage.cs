@@ -1,4 +1,4 @@
-using Assets.BrareNia.Storage;
+using Assets.IOToolkit.Storage;
 using Assets.Scripts.Model;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Assets.BrareNia.Views;
+using Assets.IOToolkit.Views;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;

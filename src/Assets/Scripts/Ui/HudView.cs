@@ -1,4 +1,4 @@
-using Assets.BrareNia.Views;
+using Assets.IOToolkit.Views;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Game;
 using Assets.Scripts.Game.Player.Modes;

@@ -1,5 +1,5 @@
-using Assets.BrareNia.Helpers;
-using Assets.BrareNia.ViewModels;
+using Assets.IOToolkit.Helpers;
+using Assets.IOToolkit.ViewModels;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 

@@ -1,6 +1,6 @@
 using System;
-using Assets.BrareNia.Resources;
-using Assets.BrareNia.ViewModels;
+using Assets.IOToolkit.Resources;
+using Assets.IOToolkit.ViewModels;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.BrareNia.Helpers;
-using Assets.BrareNia.ViewModels;
+using Assets.IOToolkit.Helpers;
+using Assets.IOToolkit.ViewModels;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;

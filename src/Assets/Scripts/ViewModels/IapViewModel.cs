@@ -17,7 +17,7 @@ namespace Assets.Scripts.ViewModels
 			_iapController = iapController;
 		}
 
-		public void ShowIapStore(Action callback)
+		public void ShowIapStore(Action callback = null)
 		{
 			_callback = callback;
 			_navService.OpenStore();

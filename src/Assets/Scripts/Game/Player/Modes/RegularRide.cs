@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Model;
-using Assets.Scripts.Observers;
 using Assets.Scripts.Services;
 using Assets.Scripts.Views.Components;
 using UnityEngine;

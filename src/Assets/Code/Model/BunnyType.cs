@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Model
+{
+    public enum BunnyType
+    {
+        Default
+    }
+}

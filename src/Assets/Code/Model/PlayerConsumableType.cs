@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Model
+{
+    public enum PlayerConsumableType
+    {
+        Boost,
+        SuperBoost,
+        RandomRide,
+        DoubleCarrots,
+        Revive
+    }
+}

@@ -1,0 +1,13 @@
+namespace Assets.Scripts.Model
+{
+    public enum PlayerGyzmoType
+    {
+        BunnySpeed,
+        CarrotWallet,
+        RewardCarrotBoost,
+        CarePackage,
+        SkunkRepellent,
+        LaserJammer,
+        HawkEyes
+    }
+}

@@ -1,0 +1,19 @@
+namespace Assets.Scripts.Model
+{
+    public enum PlayerSkinType
+    {
+        None,
+        Default,
+        Ninja,
+        Rabbit,
+        Fox,
+        Magical,
+        Maiko,
+        Officer,
+        Panda,
+        Plushie,
+        Robo,
+        Witch,
+        Knight
+    }
+}

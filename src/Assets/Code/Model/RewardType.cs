@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Model
+{
+    public enum RewardType
+    {
+        Carrots,
+        Consumable,
+        Sale
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Model
+{
+    public enum StoreItemType
+    {
+        None,
+        Ride,
+        Skin,
+        Consumable,
+        Gyzmo
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Controllers
+{
+    public enum RewardSource
+    {
+        None,
+        Mission,
+        DailyMission
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Game.Background
+{
+    public enum BackgroundType
+    {
+        Forest,
+        Mountain,
+        Sky,
+        Space
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Slam.Data
+{
+    public enum NpcBuff
+    {
+        CarePackage,
+        RottenCarrot,
+        RainbowCarrot
+    }
+}

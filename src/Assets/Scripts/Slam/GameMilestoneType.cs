@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Slam
+{
+    public enum GameMilestoneType
+    {
+        Game,
+        Global
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Views.Components
+{
+    public enum EnemyType
+    {
+        Regular,
+        Bat,
+        Laser,
+        Skunk,
+        SkunkProjectile
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Services
+{
+    public enum CamShakePresets
+    {
+        Small,
+        Medium,
+        Huge
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Services
+{
+    public interface ILoadingService
+    {
+        YieldInstruction ShowLoading();
+        YieldInstruction HideLoading();
+    }
+}

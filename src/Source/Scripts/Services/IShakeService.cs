@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Services
+{
+    public interface IShakeService
+    {
+        void StartShake(CamShakePresets preset, float duration);
+    }
+}

@@ -1,0 +1,30 @@
+namespace Assets.Scripts.Services
+{
+    public enum Sfx
+    {
+        None,
+        Jump,
+        SlideLoop,
+        RocketLoop,
+        Carrot,
+        Bite,
+        RottenBite,
+        RadioactiveBite,
+        Damage,
+        ElectricDamage,
+        Freeze,
+        BubblePop,
+        MegaBunny,
+        Hawk,
+        HawkWarning,
+        PackageBreak,
+        Revive,
+        Click,
+        Start,
+        CardFlip,
+        ShopPurchase,
+        PurchaseFail,
+        MissionComplete,
+        MissionCompleteTurn
+    }
+}
