@@ -2,6 +2,7 @@ namespace Assets.Scripts.Game.Background
 {
     public enum BackgroundType
     {
+        City,
         Forest,
         Mountain,
         Sky,

@@ -1,4 +1,5 @@
 using Assets.IOToolkit.Fsm;
+using Assets.IOToolkit.Helpers;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Model;
 using UnityEngine;

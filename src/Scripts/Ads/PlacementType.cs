@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Ads
+{
+    public enum PlacementType
+    {
+        SkippableInterstitial,
+        NonSkippableInterstitial,
+        RewardedInterstitial
+    }
+
+    public enum PlacementAvailable
+    {
+        NotAvailable,
+        Available
+    }
+}
