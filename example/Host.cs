@@ -7,6 +7,7 @@ using Assets;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
 using Assets.Scripts.Views.Components;
+using Assets.Scripts.Views.Reward;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,8 +28,10 @@ namespace Example
             Application.persistentDataPath = saveFolder;
             SceneManager.Builder = BuildScene;
             Resources.PrefabBuilder = BuildPrefab;
-            // The project's Script Execution Order: the bunny sets up its rides before the HUD reads them.
+            // The project's Script Execution Order: the bunny sets up its rides before the HUD reads them, and the
+            // box view its sprites before the reward screen resets it.
             EngineLoop.ExecutionOrder[typeof(PlayerBehaviour)] = -100;
+            EngineLoop.ExecutionOrder[typeof(OpeningBoxView)] = -50;
             Application.logMessageReceivedThreaded += OnLog;
         }
 
@@ -211,7 +214,8 @@ namespace Example
                     .Select(l => l.name + "=\"" + l.text + "\"").ToArray();
                 if (labels.Length > 0 || view.GetType().Name.EndsWith("View") || view is HouseAd)
                 {
-                    text.AppendLine(view.GetType().Name + " " + string.Join(" ", labels));
+                    var scene = view.transform.parent == null ? "@" + view.name : "";
+                    text.AppendLine(view.GetType().Name + scene + " " + string.Join(" ", labels));
                 }
             }
             return text.ToString().TrimEnd();

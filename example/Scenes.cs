@@ -145,9 +145,11 @@ namespace Example
             }
             game.LevelManager = Add<LevelManager>(root, "Level");
             game.LevelManager.LayersOnScreen = 3;
+            game.LevelManager.RelativeSpeed = 1;
             game.LevelManager.InitialPosition = new Vector3(0, -5);
             game.WallManager = Add<WallsManager>(root, "Walls");
             game.WallManager.LayersOnScreen = 3;
+            game.WallManager.RelativeSpeed = 1;
             game.WallManager.InitialPosition = new Vector3(0, -5);
             game.WallManager.BackgroundManager = game.BackgroundManager;
             game.WallManager.BackgroundSpriteNames = new[] { "CityWall", "ForestWall", "MountainWall", "SkyWall", "SpaceWall" };

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Views
             Carrots.text = gameViewModel.Carrots.ToString();
             CarrotMultiplier.text = "x" + gameViewModel.CarrotMultiplier;
 
-            if (playerViewModel.Player.MaxDistance >= gameViewModel.Distance)
+            if (playerViewModel.Player.MaxDistance > gameViewModel.Distance)
             {
                 BestDistance.text = $"{ResourceManager.GetString("Highscore").ToUpper()}: <b>{playerViewModel.Player.MaxDistance.ToDistanceString()}</b>";
             }

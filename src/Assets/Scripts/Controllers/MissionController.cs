@@ -118,12 +118,12 @@ namespace Assets.Scripts.Controllers
             if (index < next)
                 _playerController.Player.CanUseCarrotige = true;
 
-            for (int j = 0; j < _allMissions.Length; j++)
+            for (int j = 0; j < _playerController.Player.CurrentMissions.Length; j++)
             {
-                if (_playerController.Player.CurrentMissions[i] == index)
+                if (_playerController.Player.CurrentMissions[j] == index)
                 {
                     SetupNextMission(i);
-                    break;
+                    return;
                 }
             }
 

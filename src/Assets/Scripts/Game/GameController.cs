@@ -44,6 +44,7 @@ namespace Assets.Scripts.Game
         private PlayerViewModel _playerViewModel;
         private GameObject[] _systemGos;
         private bool _playerIsDead = false;
+        private int _countedCarrots;
 
         protected override void Awake()
         {
@@ -168,7 +169,8 @@ namespace Assets.Scripts.Game
 
             var viewModel = GetService<PlayerViewModel>();
             viewModel.UpdateMaxDistance(DataContext.Distance);
-            viewModel.UpdateCarrotCount(DataContext.Carrots);
+            viewModel.UpdateCarrotCount(DataContext.Carrots - _countedCarrots);
+            _countedCarrots = DataContext.Carrots;
 
             DataContext.GameEnded(false);
         }
