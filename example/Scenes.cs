@@ -166,6 +166,7 @@ namespace Example
             game.Moon = Body(root, "Moon", new Vector3(0, 100)).AddComponent<PlayerAwareBgElement>();
             var rotten = Body(root, "RottenNpc", new Vector3(2, -8)).AddComponent<RottenCarrotNpc>();
             rotten.gameObject.AddComponent<SpriteRenderer>();
+            rotten.Speed = 12;
             rotten.GameController = game;
             rotten.LevelManager = game.LevelManager;
             game.RottenNpc = rotten;

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         Error,
         Assert,
-        Warning,
         Log,
         Exception
     }
@@ -109,11 +108,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args)
         {
             Log(string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Application.Report(message?.ToString() ?? "Null", "", LogType.Warning);
         }
 
         public static void LogError(object message)
