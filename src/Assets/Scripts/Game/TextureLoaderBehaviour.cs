@@ -1,16 +1,18 @@
-using System;
 using System.Collections;
-using System.Linq;
 using Assets.IOToolkit.Views;
-using Assets.Scripts.Game.Background;
-using Assets.Scripts.Storage;
-using Assets.Scripts.ViewModels;
 using UnityEngine;
 
 namespace Assets.Scripts.Game
 {
     public class TextureLoaderBehaviour : IoView
     {
+        private static readonly string[] Prefabs =
+        {
+            ResourceInstantiator.BackgroundLayerPath,
+            ResourceInstantiator.BackgroundWallPath,
+            ResourceInstantiator.ThrowableCarrotPath
+        };
+
         protected override void Start()
         {
             base.Start();
@@ -19,19 +21,12 @@ namespace Assets.Scripts.Game
 
         private IEnumerator Preload()
         {
-            var level = GetService<LevelViewModel>().CurrentLevel;
-            foreach (var part in GetService<LevelPartStorage>().LoadAll().SelectMany(p => p).Where(p => p.Level == level))
+            foreach (var path in Prefabs)
             {
-                Resources.Load<GameObject>(part.Path);
+                Resources.Load<GameObject>(path);
+                yield return null;
             }
 
-            yield return null;
-            foreach (BackgroundType type in Enum.GetValues(typeof(BackgroundType)))
-            {
-                ResourceInstantiator.GetBackgroundLayerSprite(type, "0");
-            }
-
-            yield return null;
             Destroy(this);
         }
     }
