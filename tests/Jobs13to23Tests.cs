@@ -181,10 +181,14 @@ namespace Tests
             {
                 Assert.Contains("GameServices: leaderboard " + board + " not shown, not signed in", Log);
             }
-            bool? signedIn = null;
-            Get<IGameServices>().Login(ok => signedIn = ok);
-            Assert.False(signedIn);
+            // One sign-in a start while the saved toggle allows it.
+            Func<int> signIns = () => Log.Count(l => l == "GameServices: sign-in refused, not signed in");
+            Assert.Equal(2, signIns());
             Assert.False(Get<IGameServices>().IsAvailable);
+
+            Run("click StoreView OpenOptions", "wait 1", "click OptionsView GameServicesOptionChanged false");
+            Reboot();
+            Assert.Equal(2, signIns());
         }
 
         [Fact]

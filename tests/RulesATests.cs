@@ -49,6 +49,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ARideDistanceMissionKeepsWhatIsLeftAndCountsOnlyTheRiddenMetres()
+        {
+            Boot();
+            Player.CurrentMissions = new[] { 4, 1, 3 };
+            Reboot();
+            var metrics = Get<MetricController>();
+            var missions = Get<MissionController>();
+
+            missions.ActivateMissions();
+            Assert.Equal(100, missions.CurrentMissions[0].Progress);
+            metrics.ReportDistance(10);
+            metrics.RideCaught(PlayerRideType.GravityUp);
+            metrics.ReportDistance(26);
+            metrics.RideLost(PlayerRideType.GravityUp);
+            metrics.ReportDistance(40);
+            metrics.GameEnd();
+            missions.DeactivateMissions(false);
+            missions.ActivateMissions();
+
+            Assert.Equal(84, missions.CurrentMissions[0].Progress);
+        }
+
+        [Fact]
         public void AfterAFullCycleAReplacementIsNeverAMissionStillCurrentAndCarrotigeOpens()
         {
             Boot();

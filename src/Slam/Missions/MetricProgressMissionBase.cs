@@ -24,7 +24,7 @@ namespace Assets.Scripts.Slam.Missions
         public override void SetupMilestone()
         {
             _lastProgress = Progress = GetFloat();
-            Progress = GetProgress();
+            Progress = Goal - GetProgress();
             ConfigureForProgress(Metrics, OnProgress, _metricName);
         }
 

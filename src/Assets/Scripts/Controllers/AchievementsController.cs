@@ -56,6 +56,16 @@ namespace Assets.Scripts.Controllers
                     Track(achievement, _metricController.GlobalMetrics);
                 }
             }
+
+            var player = _playerController.Player;
+            _gameServices.AchievementCompleted += GameServices_AchievementCompleted;
+            if (player.EnableGameServices)
+            {
+                _gameServices.Login(success =>
+                {
+                    if (success) _gameServices.ReportCompletedAchievements(player.Achievements);
+                });
+            }
         }
 
         public void ActivateGameAchievements()
@@ -95,6 +105,23 @@ namespace Assets.Scripts.Controllers
             achievement.PropertyChanged -= Achievement_PropertyChanged;
             achievement.Detach();
             achievement.Cleanup();
+        }
+
+        // The game services name an achievement by its unique id.
+        private void GameServices_AchievementCompleted(string id)
+        {
+            var achievement = _achievements.FirstOrDefault(a => a.GetUniqueId() == id && !a.IsCompleted);
+            if (achievement == null)
+            {
+                return;
+            }
+
+            // A tracked achievement is kept by Achievement_PropertyChanged, as when it completes in play.
+            achievement.IsCompleted = true;
+            if (!_playerController.Player.Achievements.Contains(id))
+            {
+                _playerController.Player.Achievements.Add(id);
+            }
         }
 
         private void Achievement_PropertyChanged(object sender, PropertyChangedEventArgs e)
