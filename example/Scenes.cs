@@ -204,15 +204,15 @@ namespace Example
             letters.gameObject.AddComponent<RectTransform>();
             letters.Letters = Letters(letters.gameObject);
             var revive = Add<ReviveMenuView>(root, "ReviveMenu");
-            revive.ConsumableObj = Obj("Consumable", revive.gameObject);
-            revive.AdObj = Obj("Ad", revive.gameObject);
-            revive.ContinueButton = Obj("Continue", revive.gameObject);
             revive.Panel = Obj("Panel", revive.gameObject);
-            revive.ConsumablePriceObj = Obj("ConsumablePrice", revive.gameObject);
+            revive.ConsumableObj = Obj("Consumable", revive.Panel);
+            revive.AdObj = Obj("Ad", revive.Panel);
+            revive.ContinueButton = Obj("Continue", revive.gameObject);
+            revive.ConsumablePriceObj = Obj("ConsumablePrice", revive.Panel);
             revive.ConsumablePrice = Label(revive.ConsumablePriceObj, "Price");
             revive.GameController = game;
             revive.Animator = revive.gameObject.AddComponent<YRotationAnimationBehaviour>();
-            revive.Clock = Add<ClockView>(revive.gameObject, "Clock");
+            revive.Clock = Add<ClockView>(revive.Panel, "Clock");
             revive.Clock.Fill = Add<Image>(revive.Clock.gameObject, "Fill");
             revive.Clock.Pointer = Obj("Pointer", revive.Clock.gameObject);
         }
@@ -316,7 +316,7 @@ namespace Example
             manager.OpeningView.SpritesToUse = 3;
             var display = Add<RewardDisplayController>(root, "Cards");
             display.Panel = Add<GridLayoutGroup>(display.gameObject, "Panel");
-            display.Panel2 = Add<GridLayoutGroup>(display.gameObject, "Panel2");
+            display.Panel2 = Add<GridLayoutGroup>(display.gameObject, "Panel2", false);
             display.Carrot = Card(display.gameObject, "CarrotCard", false, false);
             display.Consumable = Card(display.gameObject, "ConsumableCard", true, false);
             display.Sale = Card(display.gameObject, "SaleCard", true, true);
@@ -393,7 +393,7 @@ namespace Example
 
         private static T FloatingCarrot<T>(GameObject root, string name, CarrotType type) where T : RainbowCarrot
         {
-            var npc = Body(root, name, new Vector3(0, -20)).AddComponent<T>();
+            var npc = Body(root, name, new Vector3(0, 8)).AddComponent<T>();
             npc.Rigidbody2D = npc.GetComponent<Rigidbody2D>();
             npc.XScale = 1;
             npc.CarrotObj = Obj("Carrot", npc.gameObject);

@@ -127,10 +127,8 @@ namespace VoxelBusters.NativePlugins
 
         public void CancelLocalNotification(string id)
         {
-            if (Scheduled.Remove(id))
-            {
-                Debug.Log("Notification " + id + " cancelled");
-            }
+            Scheduled.Remove(id);
+            Debug.Log("Notification " + id + " cancelled");
         }
     }
 }
