@@ -211,7 +211,9 @@ namespace Tests
             var rewards = cards.Select(c => c.Reward).ToArray();
             Assert.Equal(rewards.Where(r => r.RewardType == RewardType.Carrots).Sum(r => r.Value), player.Carrots);
             Assert.Equal(rewards.Count(r => r.RewardType == RewardType.Consumable), player.Consumables.Values.Sum());
-            Assert.Equal(rewards.Count(r => r.RewardType == RewardType.Sale), player.Sales.Count);
+            // A consumable card buys its item, which ends a sale an earlier card started on it (StoreController.UpdateProductPrice).
+            Assert.Equal(rewards.Count(r => r.RewardType == RewardType.Sale && !rewards.Any(c => c.RewardType == RewardType.Consumable && c.Id == r.Id)),
+                player.Sales.Count);
             Run("click RewardManager CloseClicked", "wait 1");
             Assert.Empty(Example.Host.Active<RewardManager>());
             Assert.DoesNotContain(Log, line => line.StartsWith("Exception"));

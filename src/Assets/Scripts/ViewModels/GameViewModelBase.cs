@@ -5,12 +5,12 @@ using Assets.Scripts.Slam;
 
 namespace Assets.Scripts.ViewModels
 {
-    public abstract class GameViewModelBase : ViewModelBase
-    {
-        protected void ReportConsumable(PlayerConsumableType consumable, PlayerController playerController)
-        {
-            playerController.ConsumableActivated(consumable);
-            Log.Instance.ConsumableUsed(consumable);
-        }
-    }
+	public abstract class GameViewModelBase : ViewModelBase
+	{
+		protected void ReportConsumable(PlayerConsumableType consumable, PlayerController playerController)
+		{
+			playerController.ConsumableActivated(consumable);
+			Log.Instance.ConsumableUsed(consumable);
+		}
+	}
 }

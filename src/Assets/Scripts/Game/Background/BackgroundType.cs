@@ -1,11 +1,11 @@
 namespace Assets.Scripts.Game.Background
 {
-    public enum BackgroundType
-    {
-        City,
-        Forest,
-        Mountain,
-        Sky,
-        Space
-    }
+	public enum BackgroundType
+	{
+		City,
+		Forest,
+		Mountain,
+		Sky,
+		Space
+	}
 }
