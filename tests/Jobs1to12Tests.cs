@@ -144,7 +144,8 @@ namespace Tests
             Run("hit Enemies", "wait 2");
             Assert.False(bunny.gameObject.activeSelf);
 
-            Run("click ReviveMenuView UseConsumable", "click ReviveMenuView RestartGame");
+            // The revive clock stops with a bought revive: Continue may come after its 5 s.
+            Run("click ReviveMenuView UseConsumable", "wait 7", "click ReviveMenuView RestartGame");
 
             Assert.Equal(850, player.Carrots);
             Assert.Equal(0, player.Consumables[PlayerConsumableType.Revive]);
@@ -199,7 +200,9 @@ namespace Tests
             Reboot();
             var player = Get<PlayerController>().Player;
             Get<RewardController>().ReportReward(RewardValue.Silver);
-            Run("click HomeView GoToMainMenuOrStartGame", "wait 1", "tap", "tap", "tap", "wait 3");
+            Run("click HomeView GoToMainMenuOrStartGame", "wait 1");
+            Assert.Empty(Example.Host.Active<RewardDisplayView>());
+            Run("tap", "tap", "tap", "wait 3");
             var cards = Example.Host.Active<RewardDisplayView>();
             Assert.Equal(5, cards.Length);
 
