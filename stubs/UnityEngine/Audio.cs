@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public float volume { get; set; } = 1;
 
+        public float pitch { get; set; } = 1;
+
         public bool loop { get; set; }
 
         public bool mute { get; set; }

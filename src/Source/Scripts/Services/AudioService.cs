@@ -46,7 +46,9 @@ namespace Assets.Scripts.Services
                 return;
             }
 
-            GetSource(sfx).Play();
+            var source = GetSource(sfx);
+            source.pitch = randomPitch ? Random.Range(0.9f, 1.1f) : 1f;
+            source.Play();
         }
 
         public void StartLoop(Sfx sfx)
