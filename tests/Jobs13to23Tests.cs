@@ -76,8 +76,14 @@ namespace Tests
         public void J14_DueHourlyCarrotOpensThreeBoxesAfterTheAdAndRestartsTheTimer()
         {
             Boot();
+            Player.NextFreeRadioactiveCarrot = null;
             Reboot();
+            Run("click HomeView GoToMainMenuOrStartGame", "wait 1");
+            Assert.False(Host.Active<RadioactiveCarrotRewardView>().Single().Button.activeSelf);
+            Assert.InRange(Player.NextFreeRadioactiveCarrot.Value, DateTime.Now.AddMinutes(59), DateTime.Now.AddHours(1));
+
             Player.NextFreeRadioactiveCarrot = DateTime.Now.AddMinutes(-1);
+            Reboot();
             Run("click HomeView GoToMainMenuOrStartGame", "wait 1");
             var view = Host.Active<RadioactiveCarrotRewardView>().Single();
             Assert.True(view.Button.activeSelf);

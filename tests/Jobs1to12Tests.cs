@@ -3,6 +3,8 @@ using System.Linq;
 using Assets.IOToolkit.Resources;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Game;
+using Assets.Scripts.Game.Background;
+using Assets.Scripts.Game.Npcs;
 using Assets.Scripts.Helpers;
 using Assets.Scripts.Model;
 using Assets.Scripts.Services;
@@ -81,7 +83,19 @@ namespace Tests
         {
             StartRun();
             var game = Get<GameViewModel>();
-            Run("tap", "wait 1", "hit Carrots Gold", "hit Rides");
+            game.CarrotBasketActivationDistance = 1;
+            Run("tap", "wait 1", "hit Npcs", "hit Npcs");
+            Assert.Equal(3, Example.Host.Active<ThrowableCarrotView>().Length);
+            for (var i = 0; i < 200 && game.Distance < 40; i++)
+            {
+                Run("tap", "wait 0.3");
+            }
+            // The first background change brings the second wall, not the third.
+            var walls = Example.Host.Active<WallLayerView>().Select(w => w.name).ToArray();
+            Assert.Contains("ForestWall", walls);
+            Assert.DoesNotContain("MountainWall", walls);
+
+            Run("hit Carrots Gold", "hit Rides");
             Assert.True(game.Distance > 1);
             Assert.NotEqual(PlayerRideType.Regular, game.CurrentRide);
 

@@ -90,7 +90,8 @@ namespace Assets
             var bunnySpeedGyzmo = PlayerViewModel.Player.Gyzmos.Get(PlayerGyzmoType.BunnySpeed, 0);
             _transform = transform;
 
-            JumpForceX = JumpForceY += bunnySpeedGyzmo * 0.5f;
+            JumpForceX += bunnySpeedGyzmo * 0.5f;
+            JumpForceY += bunnySpeedGyzmo * 0.5f;
 
             _rides = new IPlayerRide[]
             {

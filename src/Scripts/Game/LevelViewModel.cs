@@ -75,7 +75,7 @@ namespace Assets.Scripts.ViewModels
 			{
 				part = parts.Random();
 			}
-			while (part == _lastPart);
+			while (part == _lastPart && parts.Count() > 1);
 
 			return _lastPart = part;
 		}

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Views
             }
             RectTransform rect = Parent.GetComponent<RectTransform>();
             //resize the layout group to fit the rows
-            int rows = achievements.Count / Parent.constraintCount;
+            int rows = (achievements.Count + Parent.constraintCount - 1) / Parent.constraintCount;
             rect.sizeDelta = new Vector2(rect.sizeDelta.x, Parent.cellSize.y * rows + rows * Parent.spacing.y);
 
             Prefab.SetActive(false);//do it here instead of prefab, to be able to design inside editor

@@ -36,7 +36,7 @@ namespace Assets.IOToolkit.Helpers
         public static string TimeToPrettyString(float seconds)
         {
             var time = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling(seconds)));
-            return time.TotalHours >= 1 ? time.ToString(@"h\:mm\:ss") : time.ToString(@"mm\:ss");
+            return time.TotalHours >= 1 ? (int)time.TotalHours + time.ToString(@"\:mm\:ss") : time.ToString(@"mm\:ss");
         }
     }
 }

@@ -241,7 +241,7 @@ namespace Assets.Scripts.ViewModels
 				_achievementsController.DeactivateGameAchievements();
 			}
 
-			_rideType = PlayerRideType.Regular;
+			CurrentRide = PlayerRideType.Regular;
 		}
 
 		public void ResumeGame()

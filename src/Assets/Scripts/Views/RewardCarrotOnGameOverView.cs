@@ -27,7 +27,7 @@ namespace Assets.Scripts.Views
 
         public void Dismiss(float time = 0.2f)
         {
-            Hide(time).OnComplete(() => GameOverView.Show());
+            Hide(time).OnComplete(() => { gameObject.SetActive(false); GameOverView.Show(); });
         }
 
         public void Skip()
@@ -47,6 +47,7 @@ namespace Assets.Scripts.Views
             {
                 Hide(0.2f).OnComplete(() =>
                 {
+                    gameObject.SetActive(false);
                     GetService<RewardViewModel>().RewardFulfilled += RewardCarrotOnGameOverView_RewardFulfilled;
                     DataContext.OpenReward();
                 });

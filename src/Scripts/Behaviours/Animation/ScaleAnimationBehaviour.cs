@@ -14,7 +14,7 @@ namespace Assets.Scripts.Behaviours.Animation
         protected override void Start()
         {
             base.Start();
-            Image = Image ?? GetComponent<Image>();
+            Image = Image != null ? Image : GetComponent<Image>();
         }
 
         private void Update()

@@ -42,9 +42,9 @@ namespace Assets.Scripts.Views.Reward
                 return;
             }
 
-            if (_currSprite >= SpritesToUse)
+            if (_currSprite >= _sprites.Length)
             {
-                if (Time.time >= _timeToChangeSprite)
+                if (Time.time >= _timeToChangeSprite && _currSprite < _allSprites.Length)
                 {
                     Image.sprite = _allSprites[_currSprite++];
                     _timeToChangeSprite = Time.time + TimeForEachUnusedSprite;

@@ -70,6 +70,7 @@ namespace Assets.Scripts.Services
         {
             if (_loops.Remove(sfx))
             {
+                _sources[sfx].loop = false;
                 _sources[sfx].Stop();
             }
         }
@@ -94,6 +95,7 @@ namespace Assets.Scripts.Services
         {
             foreach (var sfx in _loops)
             {
+                _sources[sfx].loop = false;
                 _sources[sfx].Stop();
             }
 

@@ -68,11 +68,12 @@ namespace Assets.Scripts.Services
         {
             gameObject.SetActive(false);
             Ads[_currAd].gameObject.SetActive(false);
-            if (_callback != null)
-            {
-                _callback();
-            }
+            var callback = _callback;
             _callback = null;
+            if (callback != null)
+            {
+                callback();
+            }
         }
 
         public void AdClicked()

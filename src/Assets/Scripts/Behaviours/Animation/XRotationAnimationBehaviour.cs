@@ -25,14 +25,14 @@ namespace Assets.Scripts.Behaviours.Animation
         {
             var rectTransform = o.transform;
             rectTransform.localRotation = Quaternion.Euler(new Vector3(-90, 0, 0));
-            return rectTransform.DORotate(Vector3.zero, time).SetUpdate(true);
+            return rectTransform.DOLocalRotate(Vector3.zero, time).SetUpdate(true);
         }
 
         public static Tweener AnimateOut(GameObject o, float time = 0.2f)
         {
             var rectTransform = o.transform;
             rectTransform.localRotation = Quaternion.identity;
-            return rectTransform.DORotate(new Vector3(-90, 0, 0), time).SetUpdate(true);
+            return rectTransform.DOLocalRotate(new Vector3(-90, 0, 0), time).SetUpdate(true);
         }
 
         public Tweener AnimateOut(TweenCallback afterAnim)

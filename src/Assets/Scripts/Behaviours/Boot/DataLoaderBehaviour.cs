@@ -42,6 +42,12 @@ namespace Assets.Scripts.Behaviours.Boot
             }
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Application.logMessageReceivedThreaded -= Application_logMessageReceived;
+        }
+
         private void OnApplicationPause(bool paused)
         {
             if (paused)

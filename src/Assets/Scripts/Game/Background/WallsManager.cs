@@ -38,7 +38,6 @@ namespace Assets.Scripts.Game.Background
 			{
 				CurrWallIdx++;
 				b.ChangeBackgroundTo(BackgroundSpriteNames[CurrWallIdx]);
-				CurrWallIdx++;
 			}
 			else
 			{

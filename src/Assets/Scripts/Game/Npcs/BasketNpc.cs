@@ -43,10 +43,11 @@ namespace Assets.Scripts.Game.Npcs
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            if (other.tag != "Player")
+            if (other.tag != "Player" || !IsActive)
                 return;
 
             ThrowCarrots();
+            Restart();
         }
 
         private void ThrowCarrots()

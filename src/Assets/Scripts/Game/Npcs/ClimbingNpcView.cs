@@ -64,7 +64,7 @@ namespace Assets.Scripts.Game.Npcs
             }
         }
 
-        private void Restart()
+        protected void Restart()
         {
             IsActive = false;
             _rb.velocity = Vector2.zero;

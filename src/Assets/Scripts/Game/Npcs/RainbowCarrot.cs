@@ -36,7 +36,7 @@ namespace Assets.Scripts.Game.Npcs
             if (Player == null || CarrotObj == null)
                 return;
 
-            CarrotObj.transform.localPosition = _carrotStartPos + new Vector3(Mathf.Sin(Time.time) * XScale, CarrotObj.transform.localPosition.y + (Time.deltaTime*Speed));
+            CarrotObj.transform.localPosition = _carrotStartPos + new Vector3(Mathf.Sin(Time.time) * XScale, CarrotObj.transform.localPosition.y - _carrotStartPos.y + (Time.deltaTime*Speed));
 
             if (CarrotObj.transform.position.y < _endPos)
             {

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Game.Npcs
 
         public bool Initialize(StateMachineData data)
         {
-            var endPos = new Vector3(Random.Range(-ModX, ModX), Random.Range(Mathf.Max(_startPos.y * 1.1f, 0), MaxY));
+            var endPos = new Vector3(Random.Range(-ModX, ModX), Random.Range(Mathf.Max(transform.position.y * 1.1f, 0), MaxY));
             InitializeForMovement(endPos);
             
             return true;

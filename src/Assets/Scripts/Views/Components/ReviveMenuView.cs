@@ -88,9 +88,8 @@ namespace Assets.Scripts.Views.Components
         public void SeeAd()
         {
             Clock.Pause();
-            GetService<IAdService>().ShowAd(() => { });
+            GetService<IAdService>().ShowAd(() => ContinueButton.SetActive(true));
             AdObj.SetActive(false);
-            ContinueButton.SetActive(true);
             Panel.SetActive(false);
             GetService<AnalyticsService>().ReportRevive(false);
         }

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Views.Components
 
         private Animator _animator;
         private Collider2D _collider;
-        private int _currTellIdx = 10;
+        private int _currTellIdx = int.MaxValue;
 
         public SectionLaserView()
         {

@@ -34,6 +34,10 @@ namespace Assets.Scripts.Views.Store
         {
             base.Start();
             _playerController = GetService<PlayerController>();
+            if (_playerController.Player.NextFreeRadioactiveCarrot == null)
+            {
+                _playerController.Player.ResetRadioactiveCarrot();
+            }
 
             if (_playerController.Player.NextFreeRadioactiveCarrot != null &&
                 DateTime.Now >= _playerController.Player.NextFreeRadioactiveCarrot.Value)

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Views.Store
                 PriceWithoutSale.text = item.Price.ToString();
             }
 
-            PriceWithoutSale.gameObject.SetActive(item.Sale != null);
+            PriceWithoutSale.gameObject.SetActive(item.Sale != null && !item.IsMaxOut);
 
             Price.text = item.PriceWithSale.ToString();
 

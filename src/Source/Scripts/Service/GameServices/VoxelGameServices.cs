@@ -41,7 +41,7 @@ namespace Assets.Scripts.Services.GameServices
             }
             else
             {
-                onComplete(true);
+                if (onComplete != null) onComplete(true);
                 DoLoadAchievements();
             }
         }
@@ -157,12 +157,12 @@ namespace Assets.Scripts.Services.GameServices
             {
                 component = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", "com.google.android.play.games");
                 Debug.Log("CanAutoLoginToGameServices a true");
-                return true;
+                return component != null;
             }
             catch (Exception)
             {
             }
-            Debug.Log("CanAutoLoginToGameServices a false" + component != null);
+            Debug.Log("CanAutoLoginToGameServices a false" + (component != null));
             return component != null;
         }
     }
