@@ -42,7 +42,7 @@ namespace Assets.Scripts
             return Create(BackgroundWallPath, parent.transform);
         }
 
-        public static GameObject CreateRottenCarrot(GameObject parent, CarrotType type)
+        public static GameObject CreateThrowableCarrot(GameObject parent, CarrotType type)
         {
             var carrot = Create(ThrowableCarrotPath, parent.transform);
             carrot.GetComponent<CarrotView>().CarrotType = type;
@@ -51,7 +51,7 @@ namespace Assets.Scripts
 
         public static GameObject CreateDiamondCarrot(GameObject parent)
         {
-            return CreateRottenCarrot(parent, CarrotType.Gold);
+            return CreateThrowableCarrot(parent, CarrotType.Gold);
         }
 
         public static GameObject AddDoubleJumpEffect(Transform parent)

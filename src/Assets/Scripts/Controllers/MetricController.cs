@@ -194,13 +194,13 @@ namespace Assets.Scripts.Controllers
 			});
 		}
 
-		public void EnemyHit(EnemyType evEnemyType, bool died)
+		public void EnemyHit(EnemyType enemyType, bool died)
 		{
 			Safe.Call(() =>
 			{
-				_globalLog.EnemyHit(evEnemyType, died);
-				_gameLog.EnemyHit(evEnemyType, died);
-				_analyticsService.EnemyHit(evEnemyType, died);
+				_globalLog.EnemyHit(enemyType, died);
+				_gameLog.EnemyHit(enemyType, died);
+				_analyticsService.EnemyHit(enemyType, died);
 			});
 		}
 

@@ -26,8 +26,7 @@ namespace Assets.Scripts.Controllers
         {
             _startTime = DateTime.Now;
 
-            var playerInforamtion = _storage.Load();
-            Player = playerInforamtion ?? new PlayerInformation();
+            Player = _storage.Load() ?? new PlayerInformation();
         }
 
         public void Save()
@@ -109,10 +108,10 @@ namespace Assets.Scripts.Controllers
 
         public event Action<PlayerConsumableType> ConsumableUsed;
 
-        protected virtual void OnConsumableUsed(PlayerConsumableType obj)
+        protected virtual void OnConsumableUsed(PlayerConsumableType consumable)
         {
             var handler = ConsumableUsed;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(consumable);
         }
 
         public void ClearForCarrotige()

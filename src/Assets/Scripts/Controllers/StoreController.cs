@@ -25,9 +25,9 @@ namespace Assets.Scripts.Controllers
 			playerController.ConsumableUsed += PlayerController_ConsumableUsed;
 		}
 
-		private void PlayerController_ConsumableUsed(PlayerConsumableType obj)
+		private void PlayerController_ConsumableUsed(PlayerConsumableType consumable)
 		{
-			Products[obj.ToString()].CurrLevel--;
+			Products[consumable.ToString()].CurrLevel--;
 		}
 
 		public void Load()

@@ -25,9 +25,9 @@ namespace Assets.Scripts.Slam.Missions
 			Metrics.ConsumableUsed += Metrics_ConsumableUsed;
 		}
 
-		private void Metrics_ConsumableUsed(PlayerConsumableType obj)
+		private void Metrics_ConsumableUsed(PlayerConsumableType consumable)
 		{
-			if (_consumableType.HasValue && (_consumableType != obj || !_consumableType.HasValue))
+			if (_consumableType.HasValue && (_consumableType != consumable || !_consumableType.HasValue))
 			{
 				return;
 			}

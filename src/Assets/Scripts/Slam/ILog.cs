@@ -20,7 +20,7 @@ namespace Assets.Scripts.Slam
         void ReportHourlyReward(double timeToUnlock);
         void ReportReward(Reward reward);
         void SkippedMission(IGameMilestone mission);
-        void EnemyHit(EnemyType evEnemyType, bool died);
+        void EnemyHit(EnemyType enemyType, bool died);
         void TouchedBottom();
         void ReportAchievement(IGameMilestone ach);
         void RideLost(PlayerRideType ride);

@@ -91,9 +91,9 @@ namespace Assets.Scripts.Slam
         {
         }
 
-        public void EnemyHit(EnemyType evEnemyType, bool died)
+        public void EnemyHit(EnemyType enemyType, bool died)
         {
-            _metrics.EnemyHits.AddAndIncrementObservable(evEnemyType);
+            _metrics.EnemyHits.AddAndIncrementObservable(enemyType);
         }
 
         public void TouchedBottom()

@@ -30,9 +30,9 @@ namespace Assets.Scripts.Behaviours.Boot
             GetService<BackgroundNotificationController>().Load();
             try
             {
-             var ss =   GetService<Ads.IAdService>();
-                ss.InicializeAdService();
-                ss.RequestAd();
+                var adService = GetService<Ads.IAdService>();
+                adService.InicializeAdService();
+                adService.RequestAd();
                 Debug.Log("MyAds INIT ads");
 
             }
@@ -72,9 +72,9 @@ namespace Assets.Scripts.Behaviours.Boot
         {
             if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
             {
-                var lol = string.Format("{0} - {1}\n{2}", condition, type, stackTrace);
-                if (lol == _lastError) return;
-                _lastError = lol;
+                var error = string.Format("{0} - {1}\n{2}", condition, type, stackTrace);
+                if (error == _lastError) return;
+                _lastError = error;
                 GetService<Services.AnalyticsService>().SendError(_lastError);
             }
         }

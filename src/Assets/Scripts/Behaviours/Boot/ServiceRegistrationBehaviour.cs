@@ -62,9 +62,8 @@ namespace Assets.Scripts.Behaviours.Boot
             var dictionaryAds = new System.Collections.Generic.Dictionary < string, Ads.AdServiceBase>();
             dictionaryAds.Add("AdMob", new Ads.MobAdService(1));
             dictionaryAds.Add("AdUnity", new Ads.UnityAdServices(2));
-            var services = dictionaryAds;
-            services.Add("House", HouseAd.Instance);
-            container.Register(() => services);
+            dictionaryAds.Add("House", HouseAd.Instance);
+            container.Register(() => dictionaryAds);
             container.Register<Ads.IAdService, Ads.AdServiceContainer>();
             var adPriorityService = new global::IOToolkit.Ads.AdPriorityService();
 

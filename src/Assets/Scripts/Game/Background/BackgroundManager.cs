@@ -86,8 +86,8 @@ namespace Assets.Scripts.Game.Background
 			if (!_controllers[_nextBgIdx].CanMove && _controllers[_currBackgroundIdx].IsLastLayerOnScreen())
 				_controllers[_nextBgIdx].CanMove = true;
 
-			var size = Mathf.Lerp(_minBackgroundSpeed, BackgroundSpeed, (currBackground.CurrLayer - currBackground.LayersOnScreen + 1) / (float)currBackground.ScenarioMaxLayers);
-			_controllers[_nextBgIdx].RelativeSpeed = size;
+			var speed = Mathf.Lerp(_minBackgroundSpeed, BackgroundSpeed, (currBackground.CurrLayer - currBackground.LayersOnScreen + 1) / (float)currBackground.ScenarioMaxLayers);
+			_controllers[_nextBgIdx].RelativeSpeed = speed;
 		}
 
 		private void SetupCurrentBackground(int idx)

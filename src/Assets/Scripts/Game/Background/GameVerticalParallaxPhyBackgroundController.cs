@@ -30,8 +30,8 @@ namespace Assets.Scripts.Game.Background
 			PositionAfter(Layers[0], position, size);
 			for (int i = 1; i < Layers.Length; i++)
 			{
-				var figurasLayer = Layers[i - 1].Instance;
-				PositionAfter(Layers[i], figurasLayer.gameObject.transform.position, figurasLayer.Size);				
+				var previousLayer = Layers[i - 1].Instance;
+				PositionAfter(Layers[i], previousLayer.gameObject.transform.position, previousLayer.Size);				
 			}
 			CanMove = true;
 		}

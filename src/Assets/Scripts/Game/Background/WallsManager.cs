@@ -32,16 +32,16 @@ namespace Assets.Scripts.Game.Background
 
 		protected override void OnLayerRepositioned(ParallaxPhyBackgroundController.BgLayerCompWrapper bgLayerCompWrapper)
 		{
-			var b = bgLayerCompWrapper.Instance as WallLayerView;
+			var wall = bgLayerCompWrapper.Instance as WallLayerView;
 			base.OnLayerRepositioned(bgLayerCompWrapper);
 			if (BackgroundManager.ActiveBackground.IsNextLayerLast() && CurrWallIdx + 1 < BackgroundSpriteNames.Length)
 			{
 				CurrWallIdx++;
-				b.ChangeBackgroundTo(BackgroundSpriteNames[CurrWallIdx]);
+				wall.ChangeBackgroundTo(BackgroundSpriteNames[CurrWallIdx]);
 			}
 			else
 			{
-				b.ChangeBackgroundTo(BackgroundSpriteNames[CurrWallIdx]);
+				wall.ChangeBackgroundTo(BackgroundSpriteNames[CurrWallIdx]);
 			}
 		}
 

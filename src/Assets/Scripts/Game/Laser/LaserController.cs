@@ -143,7 +143,7 @@ namespace Assets.Scripts.Game.Laser
 
         private float GetRelativeSpeed()
         {
-            return Mathf.Lerp(MinRelativeSpeed, MaxRelativeSpeed, _levelViewModel.CurrentLevel / 5f);
+            return Mathf.Lerp(MinRelativeSpeed, MaxRelativeSpeed, _levelViewModel.CurrentLevel / (float)LevelViewModel.MaxLevel);
         }
 
         public void HaltForAwhile()

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Game.Npcs
         {
             for (var x = 0; x < SpawnCarrots; x++)
             {
-                var carrot = ResourceInstantiator.CreateRottenCarrot(gameObject.transform.parent.gameObject, CarrotType.Gold);
+                var carrot = ResourceInstantiator.CreateThrowableCarrot(gameObject.transform.parent.gameObject, CarrotType.Gold);
                 carrot.transform.position = transform.position;
                 carrot.GetComponent<ThrowableCarrotView>().Configure(Player, LevelManager);
             }

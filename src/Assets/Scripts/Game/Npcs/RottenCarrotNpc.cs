@@ -32,7 +32,7 @@ namespace Assets.Scripts.Game.Npcs
 
         void ThrowCarrot()
         {
-            var carrot = ResourceInstantiator.CreateRottenCarrot(this.gameObject.transform.parent.gameObject, CarrotType.Rotten);
+            var carrot = ResourceInstantiator.CreateThrowableCarrot(this.gameObject.transform.parent.gameObject, CarrotType.Rotten);
             carrot.transform.position = transform.position;
             carrot.GetComponent<ThrowableCarrotView>().Configure(GameController.Player, LevelManager);
         }

@@ -94,11 +94,11 @@ namespace Assets.Scripts.Slam.Data
             set { _rides = value; }
         }
 
-        public virtual void OnRideCaught(PlayerRideType obj)
+        public virtual void OnRideCaught(PlayerRideType ride)
         {
             var handler = RideCaught;
-            if (handler != null) handler(obj);
-            _rides.AddAndIncrement(obj);
+            if (handler != null) handler(ride);
+            _rides.AddAndIncrement(ride);
         }
 
         [JsonIgnore]
@@ -126,11 +126,11 @@ namespace Assets.Scripts.Slam.Data
             if (handler != null) handler(this, EventArgs.Empty);
         }
 
-        public virtual void OnConsumableUsed(PlayerConsumableType obj)
+        public virtual void OnConsumableUsed(PlayerConsumableType consumable)
         {
-            _consumables.AddAndIncrement(obj);
+            _consumables.AddAndIncrement(consumable);
             var handler = ConsumableUsed;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(consumable);
         }
 
         public virtual void OnPlayerRevived()
@@ -140,17 +140,17 @@ namespace Assets.Scripts.Slam.Data
             if (handler != null) handler(this, EventArgs.Empty);
         }
 
-        public virtual void OnNpcBuffCaught(NpcBuff obj)
+        public virtual void OnNpcBuffCaught(NpcBuff buff)
         {
             var handler = NpcBuffCaught;
-            if (handler != null) handler(obj);
-            _npcs.AddAndIncrement(obj);
+            if (handler != null) handler(buff);
+            _npcs.AddAndIncrement(buff);
         }
 
-        public virtual void OnRideLost(PlayerRideType obj)
+        public virtual void OnRideLost(PlayerRideType ride)
         {
             var handler = RideLost;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(ride);
         }
 
         public void ReportProductPurchased(GameUnlockableItem prod)
@@ -158,10 +158,10 @@ namespace Assets.Scripts.Slam.Data
             OnProductPurchased(prod);
         }
 
-        protected virtual void OnProductPurchased(GameUnlockableItem obj)
+        protected virtual void OnProductPurchased(GameUnlockableItem product)
         {
             var handler = ProductPurchased;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(product);
         }
 
         public void ReportBottomTouched()

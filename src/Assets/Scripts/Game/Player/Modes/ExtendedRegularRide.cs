@@ -21,10 +21,10 @@ namespace Assets.Scripts.Game.Player.Modes
                 TriggerJump();
             }
 
-            var disableStack = go.GetComponent<DisableableItemView>();
-            if (disableStack != null)
+            var disableableItem = go.GetComponent<DisableableItemView>();
+            if (disableableItem != null)
             {
-                disableStack.Deactivate();
+                disableableItem.Deactivate();
             }
 
             return RideIsAliveAfterCollision() || base.OnTriggerCollision(go);

@@ -63,11 +63,10 @@ namespace Assets.Scripts.Game.Player.Modes
         {
             base.SetJump(value);
             var rotation = Quaternion.identity;
-            var playerTransform = _transform;
 
             if (value)
             {
-                rotation = Quaternion.Euler(0, 0, Math.Sign(playerTransform.position.x) * 10);
+                rotation = Quaternion.Euler(0, 0, Math.Sign(_transform.position.x) * 10);
             }
 
             SpriteTransform.localRotation = rotation;

@@ -58,10 +58,10 @@ namespace Assets.Scripts.Game.Player.Modes
                 return false;
             }
 
-            var disableStack = go.GetComponent<DisableableItemView>();
-            if (disableStack != null)
+            var disableableItem = go.GetComponent<DisableableItemView>();
+            if (disableableItem != null)
             {
-                disableStack.Deactivate();
+                disableableItem.Deactivate();
             }
 
             return true;
