@@ -171,9 +171,9 @@ namespace Assets.Scripts.ViewModels
 			npc2 = (int)(npc1 == distance ? distance / multiplier : distance);
 		}
 
-		public void CarrotCaught(CarrotView obj)
+		public void CarrotCaught(CarrotView carrot)
 		{
-			var carrotType = obj.CarrotType;
+			var carrotType = carrot.CarrotType;
 
 			// If we pick a carrot that damages us then use a different formula to reduce carrots.
 			if (carrotType == CarrotType.Rotten)
@@ -184,26 +184,26 @@ namespace Assets.Scripts.ViewModels
 				return;
 			}
 
-			var number = (int)carrotType;
+			var caughtCarrots = (int)carrotType;
 
 			if (carrotType == CarrotType.Rainbow)
 			{
-				number *= _playerController.Player.Gyzmos.Get(PlayerGyzmoType.RewardCarrotBoost,1);
+				caughtCarrots *= _playerController.Player.Gyzmos.Get(PlayerGyzmoType.RewardCarrotBoost,1);
 				CaughtRewardCarrot = true;
 
 				Log.Instance.CaughtNpcBuff(NpcBuff.RainbowCarrot);
 			}
 
-			number *= CarrotMultiplier;
+			caughtCarrots *= CarrotMultiplier;
 
-			Carrots += number;
+			Carrots += caughtCarrots;
 
 			if (carrotType == CarrotType.Mission)
 			{
 				_playerController.Player.CaughtDailyLetter();
 			}
 
-			Log.Instance.CarrotsCaught(number);
+			Log.Instance.CarrotsCaught(caughtCarrots);
 		}
 
 		private RidePicker _ridePicker;

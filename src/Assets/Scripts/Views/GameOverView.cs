@@ -87,9 +87,9 @@ namespace Assets.Scripts.Views
         }
         private IEnumerator TakeScreenShot()
         {
-            Canvas go = gameObject.transform.parent.gameObject.GetComponent<Canvas>();
-            float oldDistance = go.planeDistance;
-            go.planeDistance = 0;
+            Canvas canvas = gameObject.transform.parent.gameObject.GetComponent<Canvas>();
+            float oldDistance = canvas.planeDistance;
+            canvas.planeDistance = 0;
             if (HudView.Instance)
             {
                 HudView.Instance.SetForScreenShot(true);
@@ -108,7 +108,7 @@ namespace Assets.Scripts.Views
             camera.targetTexture = null;
             RenderTexture.active = null;
             Destroy(rt);
-            go.planeDistance = oldDistance;
+            canvas.planeDistance = oldDistance;
             if (HudView.Instance)
             {
                 HudView.Instance.SetForScreenShot(false);

@@ -19,9 +19,9 @@ namespace Assets.Scripts.Views
         {
             base.Start();
 
-            var c = Background.color;
+            var originalColor = Background.color;
             Background.color = Background.color.WithAlphaPercentage(0);
-            Background.DOColor(c, Animation.Time);
+            Background.DOColor(originalColor, Animation.Time);
 
             AnimateIn();
         }

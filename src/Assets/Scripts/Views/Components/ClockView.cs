@@ -57,10 +57,10 @@ namespace Assets.Scripts.Views.Components
             float startTime = _endTime - _time;//current time - playedTime
             UpdateClock((Time.time - startTime) / (_endTime - startTime));
         }
-        void UpdateClock(float i)
+        void UpdateClock(float progress)
         {
-            Fill.fillAmount = i;
-            Pointer.transform.rotation = Quaternion.Euler(0, 0, -360 * i);
+            Fill.fillAmount = progress;
+            Pointer.transform.rotation = Quaternion.Euler(0, 0, -360 * progress);
         }
         public void Step(float step)
         {

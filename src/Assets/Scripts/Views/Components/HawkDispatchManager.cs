@@ -39,10 +39,10 @@ namespace Assets.Scripts.Views.Components
             HawkSpeed -= playerHawkLvl * .01f;
             for (var i = 1; i < hawks.Length; i++)
             {
-                var w = ResourceInstantiator.CreateCopy(Warning);
-                w.AddParent(Warning.transform.parent.gameObject);
-                _launchData.Add(new HawkLaunchData(w, hawks[i], _audio));
-                w.SetActive(false);
+                var warning = ResourceInstantiator.CreateCopy(Warning);
+                warning.AddParent(Warning.transform.parent.gameObject);
+                _launchData.Add(new HawkLaunchData(warning, hawks[i], _audio));
+                warning.SetActive(false);
             }
         }
 
@@ -58,15 +58,15 @@ namespace Assets.Scripts.Views.Components
                 var acc = 0f;
                 for (var i = 0; i < _launchData.Count; i++)
                 {
-                    var d = _launchData[i];
+                    var launchData = _launchData[i];
 
                     if (i - 1 >= 0)
                     {
                         acc += (_launchData[i].HawkY - _launchData[i - 1].HawkY) * DistanceToTimeRatio;
                     }
 
-                    d.TimeToShowWarning = Time.time + acc;
-                    d.TimeToReleaseHawk = d.TimeToShowWarning + WarningTime;
+                    launchData.TimeToShowWarning = Time.time + acc;
+                    launchData.TimeToReleaseHawk = launchData.TimeToShowWarning + WarningTime;
                 }
 
                 CurrentState = ShowingWarning;

@@ -25,19 +25,19 @@ namespace Assets.Scripts.Views.Components
         public void DisablePart()
         {
             WasDisabled = true;
-            DisableableItemView[] c;
+            DisableableItemView[] items;
             if (ToDisableObjectsOverride == null)
             {
-                c = GetComponentsInChildren<DisableableItemView>(true);
+                items = GetComponentsInChildren<DisableableItemView>(true);
             }
             else
             {
-                c = ToDisableObjectsOverride.GetComponents<DisableableItemView>();
+                items = ToDisableObjectsOverride.GetComponents<DisableableItemView>();
             }
 
-            for (var i = 0; i < c.Length; i++)
+            for (var i = 0; i < items.Length; i++)
             {
-                c[i].Deactivate();
+                items[i].Deactivate();
             }
         }
     }

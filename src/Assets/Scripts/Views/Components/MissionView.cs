@@ -57,10 +57,10 @@ namespace Assets.Scripts.Views.Components
             {
                 var percentage = (milestone.Goal - milestone.Progress) / milestone.Goal;
                 ProgressText.text = $"{(milestone.Goal - milestone.Progress):0}/{milestone.Goal:0}";
-                var totalBarold = TotalWidth - transform.position.x * 2;
+                var totalBarWidth = TotalWidth - transform.position.x * 2;
                 var rectTrans = Progress.GetComponent<RectTransform>();
                 rectTrans.sizeDelta = new Vector2(
-                    percentage * totalBarold,
+                    percentage * totalBarWidth,
                     rectTrans.sizeDelta.y);
             }
             else

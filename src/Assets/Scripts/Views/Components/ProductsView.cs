@@ -37,10 +37,10 @@ namespace Assets.Scripts.Views.Components
                 go.GetComponent<ProductView>().Initialize(products[i]);
             }
 
-            var l = GetComponent<VerticalLayoutGroup>();
+            var layout = GetComponent<VerticalLayoutGroup>();
             var rec = GetComponent<RectTransform>();
             rec.sizeDelta = new Vector2(rec.sizeDelta.x,
-                products.Length * l.spacing + products.Length * Prefab.GetComponent<RectTransform>().sizeDelta.y);
+                products.Length * layout.spacing + products.Length * Prefab.GetComponent<RectTransform>().sizeDelta.y);
             Prefab.SetActive(false);
         }
     }

@@ -12,8 +12,8 @@ namespace Assets.Scripts.Views.Components
 
         public override void Deactivate()
         {
-            var consumableViewModel = GetService<GameViewModel>();
-            if (consumableViewModel.CurrentRide != 0)
+            var gameViewModel = GetService<GameViewModel>();
+            if (gameViewModel.CurrentRide != Model.PlayerRideType.Regular)
             {
                 gameObject.SetActive(false);
             }

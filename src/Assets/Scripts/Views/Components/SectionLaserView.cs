@@ -96,8 +96,8 @@ namespace Assets.Scripts.Views.Components
                     }
                 }
 
-                var Tell = tellStep * _currTellIdx;
-                if (progress >= Tell)
+                var tellProgress = tellStep * _currTellIdx;
+                if (progress >= tellProgress)
                 {
                     Tells[_currTellIdx].SetActive(!Tells[_currTellIdx].activeSelf);
                     _currTellIdx++;

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Views.Components
                 Projectile,
                 transform.position,
                 transform.rotation,
-                transform.parent.parent) as GameObject;
+                transform.parent.parent);
             go.transform.localScale = new Vector3(0.5f, 0.5f);
             go.SetActive(true);
             var proj = go.GetComponent<SkunkProjectileView>();

@@ -32,12 +32,12 @@ namespace Assets.Scripts.Views.Reward
                 }
 
                 var rewards = DataContext.Rewards;
-                AdRewardsToPanel(rewards);
+                AddRewardsToPanel(rewards);
             }, true);
 
         }
 
-        private void AdRewardsToPanel(List<Model.Reward> rewards)
+        private void AddRewardsToPanel(List<Model.Reward> rewards)
         {
             Panel.childAlignment = TextAnchor.MiddleCenter;
             UsesBothPanels = false;

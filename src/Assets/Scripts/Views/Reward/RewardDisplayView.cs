@@ -15,7 +15,7 @@ namespace Assets.Scripts.Views.Reward
     {
         public Button Button;
         public TextMeshProUGUI Value;
-        public global::Assets.Scripts.Model.Reward Reward;
+        public Model.Reward Reward;
         public GameObject Up;
         public Image ProductImage;
         public bool IsSale = false;
