@@ -147,11 +147,11 @@ namespace Assets.Scripts.Ads
 
         private bool ShowSkippable()
         {
-            var fadResult = PlacementStates.Values.FirstOrDefault(placement =>
+            var availablePlacement = PlacementStates.Values.FirstOrDefault(placement =>
                 Vungle.isAdvertAvailable(placement.Id) && placement.Type == PlacementType.SkippableInterstitial);
-            if (fadResult != null)
+            if (availablePlacement != null)
             {
-                Vungle.playAd(fadResult.Id);
+                Vungle.playAd(availablePlacement.Id);
                 return true;
             }
             return false;
@@ -159,12 +159,12 @@ namespace Assets.Scripts.Ads
 
         private bool ShowNoSkippable()
         {
-            var fadResult = PlacementStates.Values.FirstOrDefault(placement =>
+            var availablePlacement = PlacementStates.Values.FirstOrDefault(placement =>
                 Vungle.isAdvertAvailable(placement.Id) &&
                 (placement.Type == PlacementType.NonSkippableInterstitial ||
                 placement.Type == PlacementType.RewardedInterstitial));
 
-            if (fadResult != null)
+            if (availablePlacement != null)
             {
                 Vungle.playAd(new Dictionary<string, object>
                 {
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Ads
                     {"alertText", ResourceManager.GetString("Reward_PopUp_Description")},
                     {"closeText", ResourceManager.GetString("Reward_PopUp_Close_Button_Description")},
                     {"continueText", ResourceManager.GetString("Reward_PopUp_Continue_Button_Description")}
-                }, fadResult.Id);
+                }, availablePlacement.Id);
                 return true;
             }
             return false;

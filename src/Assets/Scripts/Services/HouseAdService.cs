@@ -15,12 +15,12 @@ namespace Assets.Scripts.Services
         #region Proxy
         public class AdProxy : AdServiceBase
         {
-            private readonly HouseAdService _s;
+            private readonly HouseAdService _houseAdService;
 
-            public AdProxy(HouseAdService s)
+            public AdProxy(HouseAdService houseAdService)
                 : base(9999)
             {
-                _s = s;
+                _houseAdService = houseAdService;
             }
 
             public override void RequestAd() { }
@@ -34,13 +34,13 @@ namespace Assets.Scripts.Services
 
             public override bool IsAdAvailable(PlacementType type) { return true; }
 
-            public override void ShowAd(Action callback) { _s.ShowAd(callback); }
+            public override void ShowAd(Action callback) { _houseAdService.ShowAd(callback); }
 
-            public override void ShowRewardAd(Action callback) { _s.ShowAd(callback); }
+            public override void ShowRewardAd(Action callback) { _houseAdService.ShowAd(callback); }
 
-            public override void ShowSkippabledAd(Action callback) { _s.ShowAd(callback); }
+            public override void ShowSkippabledAd(Action callback) { _houseAdService.ShowAd(callback); }
 
-            public override void ShowNonSkippableAd(Action callback) { _s.ShowAd(callback); }
+            public override void ShowNonSkippableAd(Action callback) { _houseAdService.ShowAd(callback); }
         }
         #endregion
 

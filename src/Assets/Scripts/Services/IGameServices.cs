@@ -13,7 +13,7 @@ namespace Assets.Scripts.Services
         List<IGameMilestone> AchievementList { get; set; }
 
         void Login(Action<bool> onComplete);
-        void ReportAchievement(IGameMilestone a);
+        void ReportAchievement(IGameMilestone achievement);
         bool ShowAchievementsUi();
         void ReportCompletedAchievements(ICollection<string> completedAchs);
         void ShowLeaderboardUi(string leaderboard);

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Services
         {
             SetResult(false);
         }
-        private void SetResult(bool b, float animTime = .2f)
+        private void SetResult(bool accepted, float animTime = .2f)
         {
             Image.DOColor(Image.color.WithAlpha(0), animTime);
             YRotationAnimationBehaviour.AnimateOut(Content, animTime).OnComplete(() =>
@@ -50,7 +50,7 @@ namespace Assets.Scripts.Services
                 gameObject.SetActive(false);
             });
             if (_result == null) return;
-            _result(b);
+            _result(accepted);
         }
     }
 }

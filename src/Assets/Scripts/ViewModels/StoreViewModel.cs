@@ -20,7 +20,7 @@ namespace Assets.Scripts.ViewModels
         /// <summary>
         /// The <see cref="SelectedItem" /> property's name.
         /// </summary>
-        public const string SelectedItemIdPropertyName = "SelectedItem";
+        public const string SelectedItemPropertyName = "SelectedItem";
 
         private GameUnlockableItem _selectedItem = null;
 
@@ -37,7 +37,7 @@ namespace Assets.Scripts.ViewModels
 
             set
             {
-                Set(ref _selectedItem, value, SelectedItemIdPropertyName);
+                Set(ref _selectedItem, value, SelectedItemPropertyName);
             }
         }
         #region CurrentCategory
@@ -68,9 +68,9 @@ namespace Assets.Scripts.ViewModels
         }
         #endregion
 
-        public void SetSelectedItem(GameUnlockableItem itemId)
+        public void SetSelectedItem(GameUnlockableItem item)
         {
-            SelectedItem = itemId;
+            SelectedItem = item;
         }
         public IEnumerable<GameUnlockableItem> GetProducts(StoreItemType storeType)
         {

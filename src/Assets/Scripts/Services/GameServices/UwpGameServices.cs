@@ -22,7 +22,7 @@ namespace Assets.Scripts.Services.GameServices
             onComplete(false);
         }
 
-        public void ReportAchievement(IGameMilestone a)
+        public void ReportAchievement(IGameMilestone achievement)
         {
         }
 

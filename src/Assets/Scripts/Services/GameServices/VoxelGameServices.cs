@@ -51,15 +51,15 @@ namespace Assets.Scripts.Services.GameServices
             if (_loggedIn) LoadAchievements();
         }
 
-        public void ReportAchievement(IGameMilestone a)
+        public void ReportAchievement(IGameMilestone achievement)
         {
             if (!IsAvailable)
             {
-                GameAchievementReporter.Instance.ReportAchievement(a);
+                GameAchievementReporter.Instance.ReportAchievement(achievement);
             }
             else
             {
-                ReportGSAchievement(MissionHelpers.GetUniqueId(a));
+                ReportGSAchievement(MissionHelpers.GetUniqueId(achievement));
             }
         }
 
@@ -142,10 +142,10 @@ namespace Assets.Scripts.Services.GameServices
             }
         }
 
-        protected virtual void OnAchievementCompleted(string obj)
+        protected virtual void OnAchievementCompleted(string achievementId)
         {
             Action<string> handler = AchievementCompleted;
-            if (handler != null) handler(obj);
+            if (handler != null) handler(achievementId);
         }
         private bool IsPlayServicesInstalled()
         {

@@ -19,9 +19,9 @@ namespace Assets.Scripts.Slam.Missions
             Metrics.RideCaught += Metrics_RideCaught;
         }
 
-        private void Metrics_RideCaught(PlayerRideType obj)
+        private void Metrics_RideCaught(PlayerRideType ride)
         {
-            if (_rideType != null && _rideType != obj)
+            if (_rideType != null && _rideType != ride)
             {
                 return;
             }

@@ -18,10 +18,10 @@ namespace Assets.Scripts.Slam.Missions
             Metrics.NpcBuffCaught += Metrics_NpcBuffCaught;
         }
 
-        private void Metrics_NpcBuffCaught(NpcBuff obj)
+        private void Metrics_NpcBuffCaught(NpcBuff buff)
         {
-            Debug.Log(obj);
-            DecrementAndCheckIfComplete(obj);
+            Debug.Log(buff);
+            DecrementAndCheckIfComplete(buff);
         }
 
         public override void Cleanup()

@@ -36,9 +36,9 @@ namespace Assets.Scripts.Slam.Missions
             SetFloat(GetProgress());
         }
 
-        private void Metrics_RideCaught(PlayerRideType obj)
+        private void Metrics_RideCaught(PlayerRideType ride)
         {
-            if (_ride != null && _ride != obj)
+            if (_ride != null && _ride != ride)
             {
                 return;
             }
