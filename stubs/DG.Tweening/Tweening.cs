@@ -158,15 +158,6 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
-        {
-            return new Tweener(target, duration, () =>
-            {
-                var from = target.rotation;
-                return t => target.rotation = Quaternion.Slerp(from, Quaternion.Euler(endValue), t);
-            });
-        }
-
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return target.DOLocalRotateQuaternion(Quaternion.Euler(endValue), duration);

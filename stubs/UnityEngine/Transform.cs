@@ -108,7 +108,7 @@ namespace UnityEngine
             _localScale = from._localScale;
         }
 
-        internal void MoveTo(Transform next)
+        internal void ReplaceWith(Transform next)
         {
             next.CopyLocal(this);
             next._parent = _parent;

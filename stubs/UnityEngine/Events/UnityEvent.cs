@@ -13,13 +13,5 @@ namespace UnityEngine.Events
         {
             _listeners.Add(call);
         }
-
-        public void Invoke()
-        {
-            foreach (var call in _listeners.ToArray())
-            {
-                call();
-            }
-        }
     }
 }

@@ -80,9 +80,9 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        private static void DestroyWhere(Func<string, bool> scene)
+        private static void DestroyWhere(Func<string, bool> inScene)
         {
-            foreach (var go in EngineLoop.Objects.Where(o => o.transform.parent == null && scene(o.Scene)).ToArray())
+            foreach (var go in EngineLoop.Objects.Where(o => o.transform.parent == null && inScene(o.Scene)).ToArray())
             {
                 Object.Destroy(go);
             }
