@@ -19,7 +19,7 @@ namespace Assets.Scripts.Views
             DataContext.PurchaseFulFilled += DataContext_PurchaseFulFilled;
         }
 
-        private void DataContext_PurchaseFulFilled(GameProduct obj)
+        private void DataContext_PurchaseFulFilled(GameProduct product)
         {
             if (_rewardController.HasPendingRewards)
             {

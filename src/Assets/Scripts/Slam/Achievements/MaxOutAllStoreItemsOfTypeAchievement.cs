@@ -24,7 +24,7 @@ namespace Assets.Scripts.Slam.Achievements
             Metrics.ProductPurchased += Metrics_ProductPurchased;
         }
 
-        private void Metrics_ProductPurchased(GameUnlockableItem obj)
+        private void Metrics_ProductPurchased(GameUnlockableItem product)
         {
             var completed = true;
             for (int i = 0; i < _products.Length; i++)

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Slam.Achievements
             Metrics.ConsumableUsed += Metrics_ConsumableUsed;
         }
 
-        private void Metrics_ConsumableUsed(PlayerConsumableType obj)
+        private void Metrics_ConsumableUsed(PlayerConsumableType consumable)
         {
             IsCompleted = Metrics.Consumables.Keys.Count >= _consumableCount;
         }

@@ -29,7 +29,7 @@ namespace Assets.Scripts.Slam.Missions
             Metrics.RideCaught += Metrics_RideCaught;
         }
 
-        private void Metrics_RideLost(PlayerRideType obj)
+        private void Metrics_RideLost(PlayerRideType ride)
         {
             Metrics.RideLost -= Metrics_RideLost;
             ClearBindings();
